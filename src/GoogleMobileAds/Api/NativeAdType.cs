@@ -1,0 +1,8 @@
+namespace GoogleMobileAds.Api {
+  public enum NativeAdType {
+    /// <summary>
+    /// CustomTemplate is the only native ad type, with value 0.
+    /// </summary>
+    CustomTemplate
+  }
+}
