@@ -17,6 +17,8 @@ public class AdMob : MonoBehaviour
     RewardBasedVideoAd rewardBasedVideo;
     GameObject helper;
     bool reward;
+    // Адрес сервера статистики
+    public string AnalyticsServer = "http://203.0.113.10";
 
     void Start()
     {
@@ -33,6 +35,15 @@ public class AdMob : MonoBehaviour
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         RequestRewardedVideo();
+    }
+
+    /// <summary>
+    /// The video ad outlives the scene, so this object's handlers leave with it.
+    /// </summary>
+    void OnDestroy()
+    {
+        rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+        rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
     }
 
     void Update()
@@ -138,7 +149,7 @@ public class AdMob : MonoBehaviour
         // Хеш
         string hash = Sha256(level.ToString() + star.ToString() + time.ToString() + key);
         // URL
-        string url = "http://203.0.113.10/traintutu/analytics/levels.html" + "?time=" + time.ToString() + "&star=" + star.ToString()
+        string url = AnalyticsServer + "/traintutu/analytics/levels.html" + "?time=" + time.ToString() + "&star=" + star.ToString()
             + "&level=" + level.ToString() + "&version=32&hash=" + hash;
         // The hash covers level, star, time and the key in that order, unlike the query order.
         // Floats use current-culture ToString, so 12.5 may read "12,5" in both hash and query.
