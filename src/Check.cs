@@ -61,9 +61,10 @@ public class Check : MonoBehaviour
     void Update()
     {
         // This runs before the Disable check so the extra star still animates after the finish has
-        // locked the probe. The flag is never cleared, so UpStar is called every frame.
+        // locked the probe. The flag is cleared, so one reward lifts one star.
         if (addMoreStar)
         {
+            addMoreStar = false;
             GameObject.FindGameObjectsWithTag("Stars")[0].GetComponent<MoveStar>().UpStar();
         }
         if (Disable == true)
