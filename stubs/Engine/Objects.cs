@@ -35,7 +35,6 @@ namespace UnityEngine
             clone.name += "(Clone)";
             clone.transform.position = position;
             clone.transform.rotation = rotation;
-            clone.SetActive(true);
             Engine.Wake();
             return clone;
         }
@@ -43,7 +42,10 @@ namespace UnityEngine
         private static GameObject Clone(GameObject original, Transform parent)
         {
             GameObject clone = new GameObject(original.name) { tag = original.tag };
-            clone.SetActive(original.activeSelf);
+            if (parent != null)
+            {
+                clone.SetActive(original.activeSelf);
+            }
             clone.transform.parent = parent;
             clone.transform.localPosition = original.transform.localPosition;
             clone.transform.localRotation = original.transform.localRotation;
@@ -86,10 +88,17 @@ namespace UnityEngine
 
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>
+        /// Turning an object on wakes its behaviours that have not had Awake.
+        /// </summary>
         public void SetActive(bool value)
         {
+            bool turnedOn = value && !active;
             active = value;
-            Engine.Wake();
+            if (turnedOn)
+            {
+                Engine.Wake();
+            }
         }
 
         public Component AddComponent(Type type)
