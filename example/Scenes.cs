@@ -25,7 +25,10 @@ public static class Scenes
         return GameObject.FindGameObjectsWithTag("Rails").FirstOrDefault(r => r.transform.position == new Vector3(x, 0, z));
     }
 
-    static GameObject Make(string name, GameObject parent, float x, float y, float z, params Type[] components)
+    /// <summary>
+    /// An object at a local position under its parent, with components of those types.
+    /// </summary>
+    public static GameObject Make(string name, GameObject parent, float x, float y, float z, params Type[] components)
     {
         GameObject obj = new GameObject(name);
         obj.transform.parent = parent?.transform;

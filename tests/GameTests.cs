@@ -184,18 +184,6 @@ public class GameTests
         Assert.True(Find("pointing").transform.position.y > 99);
     }
 
-    static GameObject Box(string name, float x, float z, int angle, params Type[] components)
-    {
-        GameObject obj = new GameObject(name);
-        obj.transform.position = new Vector3(x, 0, z);
-        obj.transform.rotation = Quaternion.Euler(0, angle, 0);
-        foreach (Type type in components)
-        {
-            obj.AddComponent(type);
-        }
-        return obj;
-    }
-
     [Fact]
     public void ProbeTurnsOrStopsAtEachPieceAngleAndEntry()
     {
@@ -216,11 +204,13 @@ public class GameTests
                 {
                     SceneManager.LoadScene(0);
                     Engine.Frames(1);
-                    Box("Train", -1, 0, 90);
-                    Box("Check", -3, -3, 0, typeof(AudioSource), typeof(Collider), typeof(Check)).GetComponent<Collider>().size = Vector3.one * 0.5f;
+                    Scenes.Make("Train", null, -1, 0, 0);
+                    Scenes.Make("Check", null, -3, 0, -3, typeof(AudioSource), typeof(Collider), typeof(Check)).GetComponent<Collider>().size = Vector3.one * 0.5f;
                     foreach ((float lx, float lz, int la) in lead.Append((x, z, angle)))
                     {
-                        Box(lx == x && lz == z ? name : "RailsLeft", lx, lz, la, typeof(Collider)).GetComponent<Collider>().size = Vector3.one * 0.5f;
+                        GameObject piece = Scenes.Make(lx == x && lz == z ? name : "RailsLeft", null, lx, 0, lz, typeof(Collider));
+                        piece.transform.rotation = Quaternion.Euler(0, la, 0);
+                        piece.GetComponent<Collider>().size = Vector3.one * 0.5f;
                     }
                     Engine.Frames(1);
                     Probe.StartMove();
