@@ -15,6 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)>();
         private static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         private static bool building;
         internal static int sceneToLoad = -1;
@@ -64,7 +65,7 @@ namespace UnityEngine
 
         private static void Frame()
         {
-            List<MonoBehaviour> running = Behaviours(objects.Where(o => o.activeInHierarchy)).Where(b => b.enabled).ToList();
+            List<MonoBehaviour> running = Behaviours(ActiveObjects).Where(b => b.enabled).ToList();
             foreach (MonoBehaviour behaviour in running.Where(b => !b.started && Runs(b)))
             {
                 behaviour.started = true;
@@ -103,7 +104,7 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (MonoBehaviour behaviour in Behaviours(objects.Where(o => o.activeInHierarchy).ToList()).Where(b => !b.awoken).ToList())
+            foreach (MonoBehaviour behaviour in Behaviours(ActiveObjects.ToList()).Where(b => !b.awoken).ToList())
             {
                 behaviour.awoken = true;
                 Call(behaviour, "Awake");
@@ -140,7 +141,7 @@ namespace UnityEngine
         /// </summary>
         private static void DetectTriggers()
         {
-            List<Collider> colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            List<Collider> colliders = ActiveObjects.SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -206,11 +207,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls the script's method of that name, if it has one; what it throws is logged.
+        /// Calls the script's method of that name, if it has one, looked up once a type; what it
+        /// throws is logged.
         /// </summary>
         private static void Call(MonoBehaviour behaviour, string message, params object[] args)
         {
-            MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            Type type = behaviour.GetType();
+            if (!methods.TryGetValue((type, message), out MethodInfo method))
+            {
+                method = methods[(type, message)] = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
             try
             {
                 method?.Invoke(behaviour, method.GetParameters().Length == 0 ? null : args);

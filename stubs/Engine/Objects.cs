@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): game objects, components and the transform
 // hierarchy, with the members that the game's scripts call. Not the engine itself.
 using System;
+using System.Buffers.Binary;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -307,9 +308,7 @@ namespace UnityEngine
             {
                 stream.ReadExactly(header);
             }
-            size = new Vector3(BigEndian(header, 16) / 100f, BigEndian(header, 20) / 100f, 0);
+            size = new Vector3(BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(16)) / 100f, BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(20)) / 100f, 0);
         }
-
-        private static int BigEndian(byte[] bytes, int at) => bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
     }
 }
