@@ -104,7 +104,8 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (MonoBehaviour behaviour in Behaviours(ActiveObjects.ToList()).Where(b => !b.awoken).ToList())
+            // Filtered as it goes: an Awake that creates objects wakes the rest first.
+            foreach (MonoBehaviour behaviour in Behaviours(ActiveObjects).ToList().Where(b => !b.awoken))
             {
                 behaviour.awoken = true;
                 Call(behaviour, "Awake");
