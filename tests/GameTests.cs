@@ -320,6 +320,8 @@ public class GameTests
     public void HintMarksTheRouteAndAfterAWinAddsOneStar()
     {
         Open(5);
+        Click("Button_Restart");
+        Engine.Frames(3);
         Click("Button_Help");
         int[,] map = Map;
         Vector3[] route = Enumerable.Range(0, 80).Where(i => i % 10 > 0 && i % 10 < 9 && map[i / 10, i % 10] > 0 && map[i / 10, i % 10] < 3)
