@@ -49,7 +49,7 @@ public class Training : MonoBehaviour
     {
         if (i == 0)
         {
-            if (rails[i].transform.eulerAngles.y == 270)
+            if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) == 270)
             {
                 return true;
             }
@@ -57,7 +57,7 @@ public class Training : MonoBehaviour
 
         if (i == 1)
         {
-            if (rails[i].transform.eulerAngles.y == 90)
+            if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) == 90)
             {
                 return true;
             }
@@ -65,7 +65,7 @@ public class Training : MonoBehaviour
 
         if (i > 1)
         {
-            if ((int)rails[i].transform.eulerAngles.y == 90 || (int)rails[i].transform.eulerAngles.y == 270)
+            if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) == 90 || Mathf.RoundToInt(rails[i].transform.eulerAngles.y) == 270)
             {
                 return true;
             }
@@ -83,8 +83,8 @@ public class Training : MonoBehaviour
         {
             if (i == 0)
             {
-                // Angles are cut to whole degrees so rotation leftovers do not block a match.
-                if ((int)rails[i].transform.eulerAngles.y != 270)
+                // Angles are rounded to whole degrees so rotation leftovers do not block a match.
+                if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) != 270)
                 {
                     // The pointer is moved only when the target rail changes, so its bounce is not
                     // restarted every frame.
@@ -99,7 +99,7 @@ public class Training : MonoBehaviour
 
             if (i == 1)
             {
-                if ((int)rails[i].transform.eulerAngles.y != 90)
+                if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) != 90)
                 {
                     if (currentRails != i)
                     {
@@ -112,9 +112,9 @@ public class Training : MonoBehaviour
 
             if (i > 1)
             {
-                if ((int)rails[i].transform.eulerAngles.y != 90)
+                if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) != 90)
                 {
-                    if ((int)rails[i].transform.eulerAngles.y != 270)
+                    if (Mathf.RoundToInt(rails[i].transform.eulerAngles.y) != 270)
                     {
                         if (currentRails != i)
                         {

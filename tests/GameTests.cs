@@ -182,6 +182,18 @@ public class GameTests
         Assert.True(pointer.x == 0 && pointer.y == 0.3f && pointer.z <= 0 && pointer.z >= -0.3f);
         TurnRoute();
         Assert.True(Find("pointing").transform.position.y > 99);
+        // Rotation leftovers just above or below the whole degree keep the pieces in place; the
+        // pause keeps the pieces from turning back.
+        Click("Button_Pause");
+        foreach (float leftover in new[] { 0.01f, -0.02f })
+        {
+            foreach (GameObject piece in GameObject.FindGameObjectsWithTag("Rails"))
+            {
+                piece.transform.Rotate(Vector3.up * leftover);
+            }
+            Engine.Frames(60);
+            Assert.True(Find("pointing").transform.position.y > 99);
+        }
     }
 
     [Fact]
