@@ -30,7 +30,7 @@ public class Training : MonoBehaviour
             Init();
         }
 
-        SeletctRails();
+        SelectRails();
         MovingPointing();
     }
 
@@ -41,7 +41,7 @@ public class Training : MonoBehaviour
         point = GameObject.Find("pointing");
         rails = new[] { objs[8], objs[16], objs[17], objs[18], objs[19], objs[20], objs[21], objs[22], objs[23] };
 
-        SeletctRails();
+        SelectRails();
 
     }
 
@@ -77,7 +77,7 @@ public class Training : MonoBehaviour
     /// Points at the first rail not yet at its target angle: rail 0 at 270, rail 1 at 90, the rest
     /// at 90 or 270.
     /// </summary>
-    void SeletctRails()
+    void SelectRails()
     {
         for (int i = 0; i < rails.Length; i++)
         {
@@ -90,7 +90,7 @@ public class Training : MonoBehaviour
                     // restarted every frame.
                     if (currentRails != i)
                     {
-                        putRails(rails[i].transform.position);
+                        PutPointer(rails[i].transform.position);
                     }
                     currentRails = i;
                     return;
@@ -103,7 +103,7 @@ public class Training : MonoBehaviour
                 {
                     if (currentRails != i)
                     {
-                        putRails(rails[i].transform.position);
+                        PutPointer(rails[i].transform.position);
                     }
                     currentRails = i;
                     return;
@@ -118,7 +118,7 @@ public class Training : MonoBehaviour
                     {
                         if (currentRails != i)
                         {
-                            putRails(rails[i].transform.position);
+                            PutPointer(rails[i].transform.position);
                         }
                         currentRails = i;
                         return;
@@ -145,7 +145,7 @@ public class Training : MonoBehaviour
     /// <summary>
     /// The pointer bounces between 0.3 above the rail and 0.3 further back.
     /// </summary>
-    void putRails(Vector3 pos)
+    void PutPointer(Vector3 pos)
     {
         point.transform.position = (pos + Vector3.up * 0.3f);
         pointer[0] = point.transform.position;
