@@ -22,28 +22,28 @@ public class Rails : MonoBehaviour
     /// Maps the train's incoming direction to its outgoing one for the current turn; any other
     /// direction passes straight through. E.g. at vectorId 0, travelling left becomes forward.
     /// </summary>
-    public Vector3 GetDirection(Vector3 startDiterction)
+    public Vector3 GetDirection(Vector3 startDirection)
     {
         // Rounded first so tiny float errors in a rotated forward vector still match exactly.
-        startDiterction = new Vector3(Mathf.Round(startDiterction.x), Mathf.Round(startDiterction.y), Mathf.Round(startDiterction.z));
+        startDirection = new Vector3(Mathf.Round(startDirection.x), Mathf.Round(startDirection.y), Mathf.Round(startDirection.z));
         if (vectorId == 0)
         {
-            if (startDiterction == Vector3.left)
+            if (startDirection == Vector3.left)
             {
                 return Vector3.forward;
             }
-            if (startDiterction == Vector3.back)
+            if (startDirection == Vector3.back)
             {
                 return Vector3.right;
             }
         }
         else if (vectorId == 1)
         {
-            if (startDiterction == Vector3.left)
+            if (startDirection == Vector3.left)
             {
                 return Vector3.back;
             }
-            if (startDiterction == Vector3.forward)
+            if (startDirection == Vector3.forward)
             {
                 return Vector3.right;
             }
@@ -51,11 +51,11 @@ public class Rails : MonoBehaviour
 
         else if (vectorId == 2)
         {
-            if (startDiterction == Vector3.right)
+            if (startDirection == Vector3.right)
             {
                 return Vector3.back;
             }
-            if (startDiterction == Vector3.forward)
+            if (startDirection == Vector3.forward)
             {
                 return Vector3.left;
             }
@@ -63,17 +63,17 @@ public class Rails : MonoBehaviour
 
         else if (vectorId == 3)
         {
-            if (startDiterction == Vector3.right)
+            if (startDirection == Vector3.right)
             {
                 return Vector3.forward;
             }
-            if (startDiterction == Vector3.back)
+            if (startDirection == Vector3.back)
             {
                 return Vector3.left;
             }
         }
 
-        return startDiterction;
+        return startDirection;
 
     }
 
@@ -94,7 +94,7 @@ public class Rails : MonoBehaviour
         thisTransform = transform;
         // Takes the starting index from the placed facing; with no match it stays 0 and the piece
         // turns to face forward.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < vectors.Length; i++)
         {
             if (thisTransform.forward == vectors[i])
             {
