@@ -16,7 +16,7 @@ public class Number : MonoBehaviour
 
     Sprite[] sprites;
 
-    Transform twoTransform;
+    Transform digitTransform;
 
     public int GetCurrentNumber()
     {
@@ -44,9 +44,8 @@ public class Number : MonoBehaviour
         int lvl = (int)Mathf.Log10(number);
         if (CountNull != 0)
         {
-            // Same as lvl = CountNull, so CountNull + 1 digits are drawn and missing high digits
-            // come out as 0.
-            lvl += CountNull - lvl;
+            // CountNull + 1 digits are drawn and missing high digits come out as 0.
+            lvl = CountNull;
         }
 
         bufLvl = number;
@@ -103,18 +102,18 @@ public class Number : MonoBehaviour
 
     void CreateNumber(float width)
     {
-        int bff = 1;
+        int widthShift = 1;
         Vector3 direction = Vector3.right;
         if (DirectionLeft == true)
         {
-            bff = 0;
+            widthShift = 0;
             direction = Vector3.left;
         }
 
 
         GameObject obj = new GameObject();
-        twoTransform = obj.transform;
-        twoTransform.parent = transform;
+        digitTransform = obj.transform;
+        digitTransform.parent = transform;
         SpriteRenderer spriteRenderer = obj.AddComponent<SpriteRenderer>();
         spriteRenderer.sprite = sprites[bufLvl % 10];
         spriteRenderer.sortingOrder = order;
@@ -129,17 +128,17 @@ public class Number : MonoBehaviour
                 maxWidth = bufSizeX;
             }
         }
-        twoTransform.localPosition = direction * maxWidth * (width - bff);
+        digitTransform.localPosition = direction * maxWidth * (width - widthShift);
 
 
         // Keeps a lone zero at the origin instead of one width to the left.
         if (width == 0)
         {
-            twoTransform.localPosition = Vector3.zero;
+            digitTransform.localPosition = Vector3.zero;
         }
 
-        twoTransform.localScale = Vector3.one;
-        twoTransform.localRotation = Quaternion.identity;
+        digitTransform.localScale = Vector3.one;
+        digitTransform.localRotation = Quaternion.identity;
 
         bufLvl = bufLvl / 10;
 
