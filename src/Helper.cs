@@ -13,9 +13,9 @@ public class Helper : MonoBehaviour
     {
         Firebase.Analytics.FirebaseAnalytics.LogEvent("Button", "HelpDone", 1);
         // Earlier markers are destroyed so repeated presses do not stack duplicates.
-        foreach (GameObject i in GameObject.FindGameObjectsWithTag("Helper"))
+        foreach (GameObject marker in GameObject.FindGameObjectsWithTag("Helper"))
         {
-            Destroy(i);
+            Destroy(marker);
         }
         map = GetComponent<Generation>().MapArr;
         for (int y = 0; y < 8; y++)

@@ -37,12 +37,12 @@ public class MoveStar : MonoBehaviour
         }
         // Counted before this star is retagged, so it excludes itself; stars line up 0.6 apart,
         // the first at x 3.1 and the second at 3.7.
-        int countTagin = GameObject.FindGameObjectsWithTag("StarsMove").Length;
-        upEndPos = new Vector3(3.1f + (0.6f * countTagin), 5, 2.7f);
+        int movedStars = GameObject.FindGameObjectsWithTag("StarsMove").Length;
+        upEndPos = new Vector3(3.1f + (0.6f * movedStars), 5, 2.7f);
         gameObject.tag = "StarsMove";
         // Rounds the spin angle down to a multiple of 72, e.g. 150 becomes 144.
         float y = (int)(starTransform.localRotation.eulerAngles.y / 72)*72;
-        endRotation = new Vector3(90, y, 00);
+        endRotation = new Vector3(90, y, 0);
         // Zero speed also stops the downward lerp.
         speedDown = 0f;
         downStar = false;
