@@ -11,7 +11,7 @@ public class Button : MonoBehaviour
     // Скорость вращения в меню
     private float speedRotation = 400f;
     // Хрень
-    private bool one = true;
+    private bool firstUpdate = true;
     // Уровень для этой кнопке
     private int LevelForButton;
     // Описание меню
@@ -70,7 +70,7 @@ public class Button : MonoBehaviour
     {
         // Lookups run once on the first frame; Pause or Menu objects that appear later are never
         // picked up.
-        if (one)
+        if (firstUpdate)
         {
             if (GameObject.Find("Pause"))
             {
@@ -82,7 +82,7 @@ public class Button : MonoBehaviour
                 menu = GameObject.Find("Menu").GetComponent<MenuMove>();
             }
 
-            one = false;
+            firstUpdate = false;
         }
     }
     #endregion

@@ -24,17 +24,17 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     void SelectTheme()
     {
-        int l = PlayerPrefs.GetInt("SelectLevel");
+        int level = PlayerPrefs.GetInt("SelectLevel");
         GameObject plane = GameObject.Find("Planes");
-        if (l <= 15)
+        if (level <= 15)
         {
             plane.transform.GetChild(0).gameObject.SetActive(true);
         }
-        else if (l >= 16 && l <= 30)
+        else if (level >= 16 && level <= 30)
         {
             plane.transform.GetChild(1).gameObject.SetActive(true);
         }
-        else if (l >= 31)
+        else if (level >= 31)
         {
             plane.transform.GetChild(2).gameObject.SetActive(true);
         }
@@ -49,10 +49,10 @@ public class MainMenu : MonoBehaviour
         int currentLevel = 0;
         for (int i = 0; i < 3; i++)
         {
-            GameObject bufObj = GameObject.Find("GroupLevel" + (i + 1));
+            GameObject group = GameObject.Find("GroupLevel" + (i + 1));
             for (int j = 0; j < 3; j++)
             {
-                Transform page = bufObj.transform.GetChild(0).GetChild(j);
+                Transform page = group.transform.GetChild(0).GetChild(j);
                 for (int k = 0; k < 5; k++)
                 {
                     currentLevel++;
@@ -77,10 +77,10 @@ public class MainMenu : MonoBehaviour
         int currentLevel = 0;
         for (int i = 0; i < 3; i++)
         {
-            GameObject bufObj = GameObject.Find("GroupLevel" + (i + 1));
+            GameObject group = GameObject.Find("GroupLevel" + (i + 1));
             for (int j = 0; j < 3; j++)
             {
-                Transform page = bufObj.transform.GetChild(0).GetChild(j);
+                Transform page = group.transform.GetChild(0).GetChild(j);
                 for (int k = 0; k < 5; k++)
                 {
                     if (currentLevel < endLevel)
