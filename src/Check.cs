@@ -15,7 +15,7 @@ public class Check : MonoBehaviour
 
     private float waitRails = 1f;
 
-    private float _waitRails;
+    private float elapsedWait;
 
     private bool addMoreStar;
 
@@ -29,7 +29,7 @@ public class Check : MonoBehaviour
     public void StartMove()
     {
         startWait = true;
-        _waitRails = 0.0f;
+        elapsedWait = 0.0f;
         stop = true;
     }
 
@@ -80,14 +80,14 @@ public class Check : MonoBehaviour
         {
             // After the delay, stars are reset and the probe is moved to the train's position,
             // always starting rightwards.
-            if ((_waitRails += Time.deltaTime) > waitRails)
+            if ((elapsedWait += Time.deltaTime) > waitRails)
             {
                 Stars = 0;
                 GameObject.Find("Check").transform.localPosition = GameObject.Find("Train").transform.localPosition;
                 direction = Vector3.right;
                 stop = false;
                 startWait = false;
-                _waitRails = 0.0f;
+                elapsedWait = 0.0f;
             }
         }
     }
